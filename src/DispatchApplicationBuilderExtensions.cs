@@ -1,0 +1,27 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Quartz;
+using Quartz.Spi;
+
+namespace WooDispatch
+{
+    public static class DispatchApplicationBuilderExtensions
+    {
+        public static IApplicationBuilder UseDispatch(this IApplicationBuilder builder)
+        {
+            var scheduler_factory = builder.ApplicationServices.GetRequiredService<ISchedulerFactory>();
+            
+            if (scheduler_factory != null)
+            {
+                // The scheduler must have the job factory set before Start, so jobs that fire are
+                // built through the app's services with their dependencies.
+                var scheduler = scheduler_factory.GetScheduler().GetAwaiter().GetResult();
+                scheduler.JobFactory = builder.ApplicationServices.GetRequiredService<IJobFactory>();
+                // The returned task is not awaited.
+                scheduler.Start();
+            }
+
+            return builder;
+        }
+    }
+}
