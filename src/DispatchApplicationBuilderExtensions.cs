@@ -17,8 +17,7 @@ namespace WooDispatch
                 // built through the app's services with their dependencies.
                 var scheduler = scheduler_factory.GetScheduler().GetAwaiter().GetResult();
                 scheduler.JobFactory = builder.ApplicationServices.GetRequiredService<IJobFactory>();
-                // The returned task is not awaited.
-                scheduler.Start();
+                scheduler.Start().GetAwaiter().GetResult();
             }
 
             return builder;
