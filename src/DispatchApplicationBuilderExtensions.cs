@@ -9,13 +9,13 @@ namespace WooDispatch
     {
         public static IApplicationBuilder UseDispatch(this IApplicationBuilder builder)
         {
-            var scheduler_factory = builder.ApplicationServices.GetRequiredService<ISchedulerFactory>();
+            var schedulerFactory = builder.ApplicationServices.GetRequiredService<ISchedulerFactory>();
             
-            if (scheduler_factory != null)
+            if (schedulerFactory != null)
             {
                 // The scheduler must have the job factory set before Start, so jobs that fire are
                 // built through the app's services with their dependencies.
-                var scheduler = scheduler_factory.GetScheduler().GetAwaiter().GetResult();
+                var scheduler = schedulerFactory.GetScheduler().GetAwaiter().GetResult();
                 scheduler.JobFactory = builder.ApplicationServices.GetRequiredService<IJobFactory>();
                 scheduler.Start().GetAwaiter().GetResult();
             }
